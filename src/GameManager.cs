@@ -23,6 +23,8 @@ public class GameManager : MonoBehaviour {
 
     public GameObject BuyHintsDialog;
 
+    public GameObject SettingsDialog;
+
     public float CardWidth;
     public float CardHeight;
 
@@ -458,6 +460,20 @@ public class GameManager : MonoBehaviour {
 
     }
     
+
+    public void OpenSettings()
+    {
+        GameObject dialog = (GameObject)Instantiate(SettingsDialog, new Vector3(0, 0, -20), Quaternion.identity);
+        dialog.transform.SetParent(GameObject.Find("CanvasUI").transform);
+        dialog.transform.localScale = new Vector3(1, 1, 1);
+    }
+
+    // menu button: the game is kept while the menu shows
+    public void ToMenu()
+    {
+        Undestroyed.instance.Save();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("menu");
+    }
 
     public void UncheckSelected()
     {

@@ -83,6 +83,11 @@ public class LeadersGameManager : MonoBehaviour
         return list;
     }
 
+    public void BackToMenu()
+    {
+        UnityEngine.SceneManagement.SceneManager.LoadScene("menu");
+    }
+
     public void LoadWeekRaiting(UnityEngine.UI.Toggle tog)
     {
         ProgressBar.SetActive(true);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Facebook.MiniJSON;
 using Facebook.Unity;
 
@@ -32,5 +33,20 @@ public class MainMenuGameManager : MonoBehaviour {
     internal void HideRegister()
     {
         RegisterSplash.SetActive(false);
+    }
+
+    // play buttons: 1 for a timed game, 0 for an untimed one; a kept game of the other mode is dropped
+    public void PlayGame(int timeType)
+    {
+        PlayerPrefs.SetInt("TYPE_TIME", timeType);
+        Settings.IsTimeGame = timeType == 1;
+        if (Undestroyed.instance)
+            Undestroyed.instance.Check();
+        SceneManager.LoadScene("game");
+    }
+
+    public void ShowLeaders()
+    {
+        SceneManager.LoadScene("leaders");
     }
 }

@@ -13,15 +13,7 @@ public class OkDialogScript : MonoBehaviour {
 	public Text ButtonTitle;
 
 
-	public UnityEvent ClickEvent;
-
-	/// <summary>
-	/// Start replaces ClickEvent with an empty event, so only listeners added after Start are
-	/// invoked by ButtonClick.
-	/// </summary>
-	void Start () {
-		ClickEvent = new UnityEvent ();
-	}
+	public UnityEvent ClickEvent = new UnityEvent ();
 
 	public void SetTitle(string title) {
 		Title.text = title;

@@ -77,7 +77,7 @@ public class Settings : MonoBehaviour
 
 	public static int GetMonthNumber()
 	{
-        if(PlayerPrefs.HasKey("PRIMARY_KEY"))
+        if(PlayerPrefs.HasKey("PRIMARY_CODE"))
             return PlayerPrefs.GetInt("CURRENT_MONTH_NUMBER", 0);
             
 
@@ -125,7 +125,7 @@ public class Settings : MonoBehaviour
 
 	static int GetWeekNumber ()
 	{
-    if(PlayerPrefs.HasKey("PRIMARY_KEY"))
+    if(PlayerPrefs.HasKey("PRIMARY_CODE"))
          return PlayerPrefs.GetInt("CURRENT_WEEK_NUMBER", 0);
      
 		DateTimeFormatInfo dfi = DateTimeFormatInfo.CurrentInfo;

@@ -217,7 +217,7 @@ public class StartConnectionScript : MonoBehaviour {
 					obj.GetComponent<OkDialogScript>().SetButtonTitle(Settings.ACCEPT_BUTTON);
 					obj.GetComponent<OkDialogScript>().ClickEvent.AddListener(delegate {
 							Invoke("changeScene", 0.4f);
-							StartCoroutine(loadScene("main_menu"));
+							StartCoroutine(loadScene("menu"));
 						});
 					obj.transform.SetParent(goUI.transform);
 					obj.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -239,7 +239,7 @@ public class StartConnectionScript : MonoBehaviour {
 					objTwo.GetComponent<OkDialogScript>().SetButtonTitle(Settings.ACCEPT_BUTTON);
 					objTwo.GetComponent<OkDialogScript>().ClickEvent.AddListener(delegate {
 						Invoke("changeScene", 0.4f);
-						StartCoroutine(loadScene("main_menu"));
+						StartCoroutine(loadScene("menu"));
 					});
 					objTwo.transform.SetParent(goUITwo.transform);
 					objTwo.transform.localScale = new Vector3(1f, 1f, 1f);
