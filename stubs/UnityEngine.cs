@@ -432,7 +432,11 @@ namespace UnityEngine
         /// <summary>Destroys every object and forgets time, timers, preferences and the stand-ins' state.</summary>
         public static void Reset()
         {
-            foreach (var g in objects) g.destroyed = true;
+            foreach (var g in objects)
+            {
+                g.destroyed = true;
+                g.components.ForEach(c => c.destroyed = true);
+            }
             objects.Clear(); routines.Clear(); invokes.Clear(); loads.Clear(); later.Clear();
             Time.time = 0;
             activeScene = "";
