@@ -13,7 +13,8 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name { get; set; }
+        string objectName;
+        public virtual string name { get => objectName; set => objectName = value; }
         internal bool destroyed;
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -83,7 +84,7 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            transform = new Transform { gameObject = this, name = name };
+            transform = new Transform { gameObject = this };
             components.Add(transform);
             World.objects.Add(this);
         }
@@ -110,7 +111,6 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
-            c.name = name;
             if (c is Transform t)
             {
                 var old = transform;
@@ -142,6 +142,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
         internal bool awake, live, started;

@@ -176,4 +176,86 @@ public class GameTests : Play
         Assert.Equal(pack.Select(c => c.transform.position).OrderBy(p => p.z), Cards("pack").Select(c => c.transform.position).OrderBy(p => p.z));
         Assert.Empty(game.GetComponent<History>().story);
     }
+
+    [Fact]
+    public void Timer_shows_minutes_and_seconds_from_the_end_of_the_deal()
+    {
+        NewGame(1);
+        World.Run(62);
+        Assert.Matches("^01:0[45]$", Find<TextMesh>("Timer").text);
+    }
+
+    [Theory]
+    [InlineData(1, "Congratulation\r\nYou have a new recod\r\n00:0")]
+    [InlineData(0, "Congratulation\r\nYou done successfully!")]
+    public void Win_dialog_names_a_new_record_of_a_timed_game_and_posts_it(int timed, string message)
+    {
+        NewGame(timed);
+        Tap(Arrange(true, 7, 8).ToArray());
+        World.Run(1);
+        Assert.StartsWith(Regex.Unescape(message), Find<WinDialogScript>("WinDialog(Clone)").ResultText.text);
+        Assert.Equal(timed == 1 ? TimerScript.instance.TotalTimeInt : 32767, Settings.GetMaxRating());
+        Assert.Equal(0, PlayerPrefs.GetInt("POST_RAITING_MAX") + PlayerPrefs.GetInt("NEW_RAITING_MAX"));
+    }
+
+    [Theory]
+    [InlineData(2, 60, 60, "new Month recod")]
+    [InlineData(2, 2, 60, "new Week recod")]
+    [InlineData(2, 2, 2, "Your time")]
+    public void Win_dialog_names_the_newest_kind_of_record(int max, int month, int week, string message)
+    {
+        NewGame(1);
+        PlayerPrefs.SetInt("RAITING_MAX", max);
+        PlayerPrefs.SetInt("RAITING_MONTH_MAX", month);
+        PlayerPrefs.SetInt("RAITING_WEEK_MAX", week);
+        Tap(Arrange(true, 7, 8).ToArray());
+        World.Run(1);
+        Assert.Contains(message, Find<WinDialogScript>("WinDialog(Clone)").ResultText.text);
+        Assert.Equal(new[] { max, month, week }.Min(), new[] { Settings.GetMaxRating(), Settings.GetMaxRatingMonth(), Settings.GetMaxRatingWeek() }.Min());
+    }
+
+    [Fact]
+    public void Time_over_shows_the_lose_dialog_with_its_sound()
+    {
+        var game = NewGame(1);
+        game.TimeOver();
+        Assert.NotNull(GameObject.Find("LoseDialog(Clone)"));
+        Assert.Matches("Sound: shuffle[^$]*Sound: lose", Said);
+        Assert.Contains("Analytics: GAME lose_time LOSE_GAME 1", Said);
+    }
+
+    [Fact]
+    public void Settings_dialog_pauses_the_timer_connects_facebook_and_closes()
+    {
+        var game = NewGame(1);
+        game.OpenSettings();
+        var time = Find<TextMesh>("Timer").text;
+        World.Run(3);
+        Assert.Equal(time, Find<TextMesh>("Timer").text);
+        Find<SettingsDialog>("SettingsDialog(Clone)").FBConnect();
+        Assert.Null(GameObject.Find("SettingsDialog(Clone)"));
+        Assert.Equal("1000001", PlayerPrefs.GetString("PLAYER_FB_NUMBER"));
+        World.Run(2);
+        Assert.NotEqual(time, Find<TextMesh>("Timer").text);
+    }
+
+    [Fact]
+    public void Leaving_a_game_keeps_it_for_the_next_game_of_the_same_mode_only()
+    {
+        NewGame(0);
+        var table = Cards("table");
+        GameManager.instance.ToMenu();
+        World.Run(0.5f);
+        Assert.Equal("menu", SceneManager.GetActiveScene().name);
+        Assert.Null(GameObject.Find("table"));
+        MainMenuGameManager.instance.PlayGame(0);
+        World.Run(0.5f);
+        Assert.Equal(table, Cards("table"));
+        GameManager.instance.ToMenu();
+        World.Run(0.5f);
+        MainMenuGameManager.instance.PlayGame(1);
+        World.Run(4);
+        Assert.Empty(Cards("table").Intersect(table));
+        Assert.Equal(16, Cards("table").Count);
+    }
 }
