@@ -21,6 +21,7 @@ public abstract class Play : IDisposable
     {
         foreach (var text in texts) text.Key.SetValue(null, text.Value);
         CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
+        ShowReclame.IsShowBanner = false;
         World.Reset();
         Scenes.Register();
         UnityEngine.Random.InitState(15);
