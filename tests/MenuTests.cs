@@ -99,6 +99,8 @@ public class MenuTests : Play
         Assert.Equal(20, PlayerPrefs.GetInt("HCNT"));
         Assert.Single(Said.Split('\n'), l => l.Contains("showMessage(YOU GOT 10 HINTS)"));
         Assert.Equal(DateTime.Now.AddDays(1).Date, DateTime.Parse(PlayerPrefs.GetString("BonusEveryDate")).Date);
+        GameObject.Find("BPLNEventListener").SendMessage("OnLaunchData", "push_day_3");
+        Assert.Contains("Analytics: PRELOAD push_day_3 START_GAME 1", Said);
     }
 
     [Fact]
