@@ -267,7 +267,8 @@ public class GameManager : MonoBehaviour {
                     AudioScript.instance.PlaySound(WinSound);
                 }
 
-				TimerObject.GetComponent<TimerScript>().StopTimer();
+				if (TimerObject != null) // an untimed game's hidden timer is not kept with the game
+					TimerObject.GetComponent<TimerScript>().StopTimer();
 
 				string leaderboard_id = "game";
 				if (Settings.IsTimeGame == true) {
@@ -284,6 +285,8 @@ public class GameManager : MonoBehaviour {
     public void TimeOver()
     {
         {
+            Settings.LoseGame();
+
             GameObject dialog = (GameObject)Instantiate(LoseDialog, new Vector3(0, 1, -20), Quaternion.identity);
 
             GameObject Canvas = GameObject.Find("CanvasUI");
@@ -468,10 +471,11 @@ public class GameManager : MonoBehaviour {
         dialog.transform.localScale = new Vector3(1, 1, 1);
     }
 
-    // menu button: the game is kept while the menu shows
+    // menu button: a game still being played is kept while the menu shows; a won one is not
     public void ToMenu()
     {
-        Undestroyed.instance.Save();
+        if (table.transform.childCount != 0)
+            Undestroyed.instance.Save();
         UnityEngine.SceneManagement.SceneManager.LoadScene("menu");
     }
 

@@ -17,6 +17,7 @@ public class HintSctipt : MonoBehaviour {
 
     void OnEnable()
     {
+        instance = this;
         CountHints = PlayerPrefs.GetInt("HCNT");
         tm = GetComponent<TextMesh>();
         tm.text = CountHints.ToString();

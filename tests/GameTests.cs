@@ -113,9 +113,13 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void Hint_blinks_four_of_a_kind_and_spends_a_hint()
+    public void Hint_blinks_four_of_a_kind_and_spends_a_hint_on_the_counter_of_a_kept_game()
     {
-        var game = NewGame(0);
+        NewGame(0).ToMenu();
+        World.Run(0.5f);
+        MainMenuGameManager.instance.PlayGame(0);
+        World.Run(0.5f);
+        var game = GameManager.instance;
         var cards = Arrange(false, 5, 130, 4, 130, 130, 130, 6);
         game.Hint();
         World.Run(0.15f);
@@ -220,6 +224,7 @@ public class GameTests : Play
         var game = NewGame(1);
         game.TimeOver();
         Assert.NotNull(GameObject.Find("LoseDialog(Clone)"));
+        Assert.Equal(1, Settings.LoseGameCount());
         Assert.Matches("Sound: shuffle[^$]*Sound: lose", Said);
         Assert.Contains("Analytics: GAME lose_time LOSE_GAME 1", Said);
     }
@@ -240,7 +245,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void Leaving_a_game_keeps_it_for_the_next_game_of_the_same_mode_only()
+    public void Leaving_a_game_keeps_it_for_the_next_game_of_the_same_mode_only_until_it_is_won()
     {
         NewGame(0);
         var table = Cards("table");
@@ -251,6 +256,15 @@ public class GameTests : Play
         MainMenuGameManager.instance.PlayGame(0);
         World.Run(0.5f);
         Assert.Equal(table, Cards("table"));
+        Tap(Arrange(true, 7, 8).ToArray());
+        World.Run(1);
+        GameManager.instance.ToMenu();
+        World.Run(0.5f);
+        MainMenuGameManager.instance.PlayGame(0);
+        World.Run(4);
+        Assert.Null(GameObject.Find("WinDialog(Clone)"));
+        Assert.Equal((16, 36), (Cards("table").Count, Cards("pack").Count));
+        table = Cards("table");
         GameManager.instance.ToMenu();
         World.Run(0.5f);
         MainMenuGameManager.instance.PlayGame(1);
