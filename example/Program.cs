@@ -30,7 +30,6 @@ static class Program
                     case "toggle":
                         var toggle = Find(words[1]).GetComponent<Toggle>();
                         toggle.isOn = !toggle.isOn;
-                        toggle.onValueChanged.Invoke(toggle.isOn);
                         break;
                     case "show": Show(); break;
                     case "quit": return;

@@ -42,6 +42,27 @@ public static class Scenes
 
     static T Asset<T>(string name) where T : Object, new() => new T { name = name };
 
+    // A button drawn as an image, its sprites (and pressed sprites) one for each language
+    static void ImageButton(string name, Transform parent)
+    {
+        var g = Make(name, parent);
+        g.AddComponent<Image>();
+        g.AddComponent<Button>();
+        var image = g.AddComponent<LocalizeImageUI>();
+        (image.SpriteENG, image.SpriteUA, image.SpriteRU) = (Asset<Sprite>(name + " ENG"), Asset<Sprite>(name + " UA"), Asset<Sprite>(name + " RU"));
+        var pressed = g.AddComponent<LocalizeImagePressedUI>();
+        (pressed.SpritePressedENG, pressed.SpritePressedUA, pressed.SpritePressedRU) =
+            (Asset<Sprite>(name + " ENG pressed"), Asset<Sprite>(name + " UA pressed"), Asset<Sprite>(name + " RU pressed"));
+    }
+
+    // A TextMesh is drawn by a MeshRenderer; TextVisibility puts it above the cards
+    static void Visible(GameObject text)
+    {
+        text.AddComponent<MeshRenderer>();
+        var visibility = text.AddComponent<TextVisibility>();
+        (visibility.LayerName, visibility.SortingOrder) = ("UI", 10);
+    }
+
     // Prefabs are assets: kept, out of every scene's sight, and made once.
     static void Prefabs()
     {
@@ -129,9 +150,7 @@ public static class Scenes
             best.IsMaxRaitingMonth = i == 1;
             best.IsMaxRaitingWeek = i == 2;
         }
-        Button("PlayTimed", "Play with time", canvas.transform);
-        Button("PlayUntimed", "Play without time", canvas.transform);
-        Button("LeadersButton", "Leaders", canvas.transform);
+        foreach (var b in new[] { "PlayTimed", "PlayUntimed", "LeadersButton" }) ImageButton(b, canvas.transform);
         var facebook = Button("FacebookButton", "Connect Facebook", canvas.transform);
         facebook.AddComponent<RegisterScript>();
         facebook.AddComponent<ShowFBConnectButton>();
@@ -157,9 +176,20 @@ public static class Scenes
         var timer = Make("Timer", null, 0, 5.5f);
         timer.AddComponent<TextMesh>();
         timer.AddComponent<TimerScript>();
+        Visible(timer);
         var hint = Make("Hint", null, 2.5f, 5.5f);
         hint.AddComponent<TextMesh>();
         hint.AddComponent<HintSctipt>().BuyHintsDialog = buyHintsDialog;
+        Visible(hint);
+
+        var logo = Make("Logo", null, 0, 7).AddComponent<Localize>();
+        (logo.Object_ENG, logo.Object_UA, logo.Object_RU) = (Make("ENG", logo.transform), Make("UA", logo.transform), Make("RU", logo.transform));
+        foreach (var lang in new[] { logo.Object_ENG, logo.Object_UA, logo.Object_RU })
+            lang.AddComponent<SpriteRenderer>().sprite = Asset<Sprite>("logo " + lang.name);
+        var caption = Label<TextMesh>("Caption", null).gameObject.AddComponent<LocalizeText>();
+        caption.TitleENG = "Take cards\\nthat sum to 15";
+        caption.TitleUA = "Берiть карти\\nз сумою 15";
+        caption.TitleRU = "Берите карты\\nс суммой 15";
 
         var managerObject = Make("GameManager");
         var manager = managerObject.AddComponent<GameManager>();
@@ -202,10 +232,12 @@ public static class Scenes
         leaders.item = leadersRow;
         leaders.ProgressBar = Label<Text>("ProgressBar", canvas.transform, "Loading...").gameObject;
         leaders.grid = Make("grid", canvas.transform);
+        var group = canvas.AddComponent<ToggleGroup>();
         foreach (var name in new[] { "Week", "Month", "Max" })
         {
             var toggle = Make(name, canvas.transform).AddComponent<Toggle>();
             toggle.isOn = name == "Week";
+            toggle.group = group;
             toggle.gameObject.AddComponent<Text>().text = name;
             toggle.onValueChanged.AddListener(on =>
             {

@@ -37,6 +37,8 @@ namespace UnityEngine
         public string text = "";
     }
 
+    public class MeshRenderer : Renderer { }
+
     public class Canvas : Behaviour { }
 
     public class Animator : Behaviour
@@ -123,9 +125,33 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
+    /// <summary>Holds its toggles so that one is on: turning another on turns it off.</summary>
+    public class ToggleGroup : Behaviour { }
+
     public class Toggle : Behaviour
     {
-        public bool isOn;
+        bool on;
+        public ToggleGroup group;
         public Events.UnityEvent<bool> onValueChanged = new Events.UnityEvent<bool>();
+
+        /// <summary>A change fires onValueChanged; in a group, the one that is on is turned off only by turning another on.</summary>
+        public bool isOn
+        {
+            get => on;
+            set
+            {
+                if (on == value || (!value && group)) return;
+                if (value && group)
+                    foreach (Toggle other in FindObjectsOfType(typeof(Toggle)))
+                        if (other != this && other.group == group && other.on) other.Change(false);
+                Change(value);
+            }
+        }
+
+        void Change(bool value)
+        {
+            on = value;
+            onValueChanged.Invoke(value);
+        }
     }
 }

@@ -28,14 +28,14 @@ public class MenuTests : Play
         string Rows() => string.Join("; ", All<RaitingItemScript>().Select(r => r.Login.text + " " + r.Score.text));
         Assert.Equal("1. bob 70; 2. ann 95; 3. cid No result", Rows());
         Assert.Null(GameObject.Find("ProgressBar"));
-        foreach (var name in new[] { "Week", "Max" })
-        {
-            var toggle = Find<Toggle>(name);
-            toggle.isOn = !toggle.isOn;
-            toggle.onValueChanged.Invoke(toggle.isOn);
-        }
+        Find<Toggle>("Max").isOn = true;
         World.Run(0.1f);
         Assert.Equal("1. ann 60; 2. bob 70; 3. cid No result", Rows());
+        Assert.False(Find<Toggle>("Week").isOn);
+        Find<Toggle>("Week").isOn = true;
+        Find<Toggle>("Week").isOn = false;
+        World.Run(0.1f);
+        Assert.Equal("1. bob 70; 2. ann 95; 3. cid No result", Rows());
         Find<LeadersGameManager>("Leaders").BackToMenu();
         Assert.Equal("menu", SceneManager.GetActiveScene().name);
     }
@@ -52,10 +52,10 @@ public class MenuTests : Play
     }
 
     [Theory]
-    [InlineData("uk", "UA", "Вiдмiна", "Солiтер П'ятнадцять", "Немає результату", "Нумо грати у солітер")]
-    [InlineData("ru", "RU", "Отмена", "Пасьянс Пятнадцать", "Нет результата", "Давай играть в солитер")]
-    [InlineData("en", "ENG", "Cancel", "Fifteen Solitaire", "No result", "Let's play solitaire")]
-    public void Localisation_follows_the_system_language(string culture, string lang, string cancel, string title, string noResult, string reminder)
+    [InlineData("uk", "UA", "Вiдмiна", "Солiтер П'ятнадцять", "Немає результату", "Нумо грати у солітер", "Берiть карти|з сумою 15")]
+    [InlineData("ru", "RU", "Отмена", "Пасьянс Пятнадцать", "Нет результата", "Давай играть в солитер", "Берите карты|с суммой 15")]
+    [InlineData("en", "ENG", "Cancel", "Fifteen Solitaire", "No result", "Let's play solitaire", "Take cards|that sum to 15")]
+    public void Localisation_follows_the_system_language(string culture, string lang, string cancel, string title, string noResult, string reminder, string caption)
     {
         CultureInfo.CurrentUICulture = new CultureInfo(culture);
         Launch();
@@ -64,27 +64,13 @@ public class MenuTests : Play
         Assert.Equal(title, Find<Text>("Title").text);
         Assert.Equal(noResult, Find<Text>("BestTime").text);
         Assert.Equal(reminder, BPLNManager.Scheduled.Last().message);
+        Assert.Equal("PlayTimed " + lang, Find<Image>("PlayTimed").sprite.name);
+        Assert.Equal("LeadersButton " + lang + " pressed", Find<Button>("LeadersButton").spriteState.pressedSprite.name);
 
-        var sprites = new[] { "ENG", "UA", "RU" }.Select(n => new Sprite { name = n }).ToArray();
-        var objects = sprites.Select(s => new GameObject(s.name)).ToArray();
-        foreach (var o in objects) o.AddComponent<SpriteRenderer>();
-        var holder = new GameObject("Localized");
-        var localize = holder.AddComponent<Localize>();
-        (localize.Object_ENG, localize.Object_UA, localize.Object_RU) = (objects[0], objects[1], objects[2]);
-        holder.AddComponent<TextMesh>();
-        var text = holder.AddComponent<LocalizeText>();
-        (text.TitleENG, text.TitleUA, text.TitleRU) = ("ENG\\n1", "UA\\n1", "RU\\n1");
-        holder.AddComponent<Image>();
-        var image = holder.AddComponent<LocalizeImageUI>();
-        (image.SpriteENG, image.SpriteUA, image.SpriteRU) = (sprites[0], sprites[1], sprites[2]);
-        holder.AddComponent<Button>();
-        var pressed = holder.AddComponent<LocalizeImagePressedUI>();
-        (pressed.SpritePressedENG, pressed.SpritePressedUA, pressed.SpritePressedRU) = (sprites[0], sprites[1], sprites[2]);
+        MainMenuGameManager.instance.PlayGame(0);
         World.Run(0.05f);
-        Assert.Equal(new[] { lang }, objects.Where(o => o.activeSelf).Select(o => o.name));
-        Assert.Equal(lang + Environment.NewLine + "1", holder.GetComponent<TextMesh>().text);
-        Assert.Equal(lang, holder.GetComponent<Image>().sprite.name);
-        Assert.Equal(lang, holder.GetComponent<Button>().spriteState.pressedSprite.name);
+        Assert.Equal(new[] { lang }, new[] { "ENG", "UA", "RU" }.Where(n => GameObject.Find(n)));
+        Assert.Equal(caption.Replace("|", Environment.NewLine), Find<TextMesh>("Caption").text);
     }
 
     [Fact]
@@ -234,12 +220,9 @@ public class MenuTests : Play
     [Fact]
     public void Scene_helpers_set_the_sorting_layer_and_copy_vectors()
     {
-        var text = new GameObject("Text");
-        var renderer = text.AddComponent<SpriteRenderer>();
-        var visibility = text.AddComponent<TextVisibility>();
-        (visibility.LayerName, visibility.SortingOrder) = ("UI", 5);
-        World.Run(0.05f);
-        Assert.Equal(("UI", 5), (renderer.sortingLayerName, renderer.sortingOrder));
+        NewGame(0);
+        var renderer = Find<Renderer>("Hint");
+        Assert.Equal(("UI", 10), (renderer.sortingLayerName, renderer.sortingOrder));
         var v = new Vector3(1, 2, 3);
         var copy = v.Copy();
         copy.x = 9;
