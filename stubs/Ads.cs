@@ -1,6 +1,7 @@
 // Stand-ins for the ad networks' plugins (ChartboostSDK, admob). No ad network: an interstitial is
-// "cached" or "loaded" at once, and showing one opens and closes it straight away.
+// "cached" or "loaded" at once, and showing one prints it, opens and closes it straight away.
 using System;
+using UnityEngine;
 
 namespace ChartboostSDK
 {
@@ -31,6 +32,7 @@ namespace ChartboostSDK
         {
             if (!cached) return;
             cached = false;
+            Debug.Log("Ad: Chartboost interstitial");
             didDisplayInterstitial?.Invoke(location);
             didCloseInterstitial?.Invoke(location);
         }
@@ -71,6 +73,7 @@ namespace admob
         {
             if (!ready) return;
             ready = false;
+            Debug.Log("Ad: AdMob interstitial");
             interstitialEventHandler?.Invoke(AdmobEvent.onAdOpened, "");
             interstitialEventHandler?.Invoke(AdmobEvent.onAdClosed, "");
         }

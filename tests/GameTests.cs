@@ -37,7 +37,6 @@ public class GameTests : Play
     public void New_untimed_game_hides_the_timer_and_every_third_game_shows_an_ad()
     {
         Launch();
-        ShowReclame.instance.IsDebug = true;
         for (int i = 0; i < 3; i++)
         {
             MainMenuGameManager.instance.PlayGame(0);
@@ -45,7 +44,7 @@ public class GameTests : Play
             Assert.Null(GameObject.Find("Timer"));
             GameManager.instance.ToMenu();
         }
-        Assert.Single(Regex.Matches(Said, "Chartboost show"));
+        Assert.Single(Regex.Matches(Said, "Ad: Chartboost interstitial"));
     }
 
     [Fact]

@@ -107,6 +107,7 @@ public class MenuTests : Play
         Assert.True(Admob.Instance().isInterstitialReady());
         World.Run(0.4f);
         Assert.False(ShowReclame.IsShowBanner);
+        Assert.Matches("Ad: Chartboost interstitial\\s+Ad: Chartboost interstitial\\s+Ad: AdMob interstitial", Said);
     }
 
     [Fact]
