@@ -1,9 +1,11 @@
 // Stand-in for the game server and its client (PlayerIOClient), in process: a room that answers
-// from what it was sent and keeps players, records and hints in memory. Answers and callbacks
-// come on a later frame, never inside the call. PlayerIO.Refuse makes the server refuse connections.
+// from what it was sent and keeps players, records and hints in memory, and across runs in the
+// file that PLAYERIO_PLAYERS names, when it names one. Answers and callbacks come on a later frame,
+// never inside the call. PlayerIO.Refuse makes the server refuse connections.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using UnityEngine;
@@ -55,7 +57,7 @@ namespace PlayerIOClient
         internal static void Reset()
         {
             Refuse = false;
-            Room.players.Clear();
+            Room.Forget();
         }
     }
 
@@ -121,7 +123,15 @@ namespace PlayerIOClient
             public bool sentHints;
         }
 
-        internal static readonly Dictionary<string, Account> players = new Dictionary<string, Account>();
+        static readonly JsonSerializerOptions fields = new JsonSerializerOptions { IncludeFields = true };
+        static readonly string file = Environment.GetEnvironmentVariable("PLAYERIO_PLAYERS");
+        static Dictionary<string, Account> kept;
+
+        internal static Dictionary<string, Account> players => kept ?? (kept = !string.IsNullOrEmpty(file) && File.Exists(file)
+            ? JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(file), fields).ToDictionary(a => a.code)
+            : new Dictionary<string, Account>());
+
+        internal static void Forget() => kept = null;
 
         internal static Account Player(string code)
         {
@@ -199,6 +209,7 @@ namespace PlayerIOClient
                     con.Deliver("ERROR", "Unknown message type: " + m.Type);
                     break;
             }
+            if (!string.IsNullOrEmpty(file)) File.WriteAllText(file, JsonSerializer.Serialize(players.Values, fields));
         }
 
         static string Leaders(Func<Account, int> time)
