@@ -33,8 +33,8 @@ public class MenuTests : Play
         Assert.Equal("1. ann 60; 2. bob 70; 3. cid No result", Rows());
         Assert.False(Find<Toggle>("Week").isOn);
         Find<Toggle>("Week").isOn = true;
-        Find<Toggle>("Week").isOn = false;
         World.Run(0.1f);
+        Find<Toggle>("Week").isOn = false;
         Assert.Equal("1. bob 70; 2. ann 95; 3. cid No result", Rows());
         Find<LeadersGameManager>("Leaders").BackToMenu();
         Assert.Equal("menu", SceneManager.GetActiveScene().name);

@@ -98,10 +98,8 @@ public class ServerTests : Play
     public void Main_menu_shows_an_ad_to_a_registered_player()
     {
         PlayerPrefs.SetString("PRIMARY_CODE", "login_ann");
-        Launch(0.1f);
-        ShowReclame.instance.IsDebug = true;
-        World.Run(3.1f);
-        Assert.Contains("Chartboost show", Said);
+        Launch();
+        Assert.Contains("Ad: Chartboost interstitial", Said);
         Assert.Null(GameObject.Find("RegisterSplash"));
     }
 
