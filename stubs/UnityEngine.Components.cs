@@ -125,7 +125,7 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    /// <summary>Holds its toggles so that one is on: turning another on turns it off.</summary>
+    /// <summary>The group that its toggles name: one of them is on, and turning another on turns it off.</summary>
     public class ToggleGroup : Behaviour { }
 
     public class Toggle : Behaviour
