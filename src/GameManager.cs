@@ -30,6 +30,7 @@ public class GameManager : MonoBehaviour {
 
     public Color32 HintColor = new Color32(180, 180, 180, 255);
     int reopen_count = 1;
+    bool IsGameOver = false;
 
     List<CardInformation> selectedCards = new List<CardInformation>();
 
@@ -285,6 +286,7 @@ public class GameManager : MonoBehaviour {
     public void TimeOver()
     {
         {
+            IsGameOver = true;
             Settings.LoseGame();
 
             GameObject dialog = (GameObject)Instantiate(LoseDialog, new Vector3(0, 1, -20), Quaternion.identity);
@@ -471,10 +473,10 @@ public class GameManager : MonoBehaviour {
         dialog.transform.localScale = new Vector3(1, 1, 1);
     }
 
-    // menu button: a game still being played is kept while the menu shows; a won one is not
+    // menu button: a game still being played is kept while the menu shows; a won or given-up one is not
     public void ToMenu()
     {
-        if (table.transform.childCount != 0)
+        if (table.transform.childCount != 0 && !IsGameOver)
             Undestroyed.instance.Save();
         UnityEngine.SceneManagement.SceneManager.LoadScene("menu");
     }

@@ -221,11 +221,18 @@ public class GameTests : Play
     public void Time_over_shows_the_lose_dialog_with_its_sound()
     {
         var game = NewGame(1);
+        var table = Cards("table");
         game.TimeOver();
         Assert.NotNull(GameObject.Find("LoseDialog(Clone)"));
         Assert.Equal(1, Settings.LoseGameCount());
         Assert.Matches("Sound: shuffle[^$]*Sound: lose", Said);
         Assert.Contains("Analytics: GAME lose_time LOSE_GAME 1", Said);
+        game.ToMenu();
+        World.Run(0.5f);
+        MainMenuGameManager.instance.PlayGame(1);
+        World.Run(4);
+        Assert.Empty(Cards("table").Intersect(table));
+        Assert.Equal((16, 36), (Cards("table").Count, Cards("pack").Count));
     }
 
     [Fact]
