@@ -205,11 +205,14 @@ public class GameManager : MonoBehaviour {
 			// если карты одинаковые
 			if (flag)
 			{
+				GameEvent ev = new GameEvent { TableCards = new List<CardState>(), PackCards = new List<CardState>() };
 				for (int i = 0; i < cardcount; i++)
 				{
 					Vector3 TargetPos = target.transform.position;
 					TargetPos.z -= 0.1f * target.transform.childCount;
 					CardInformation item = selectedCards[i];
+
+					ev.TableCards.Add(new CardState { Card = item, Parent = item.transform.parent, StartPosition = item.transform.position });
 
 					item.GetComponent<CardBeautyMove>().Move(TargetPos, 10);
 					item.gameObject.transform.SetParent(target.transform);
@@ -224,6 +227,7 @@ public class GameManager : MonoBehaviour {
 						Vector3 change;
 						change = selectedCards[i].transform.position;
 						CardInformation card_change = pack.transform.GetChild(pack.transform.childCount - 1).GetComponent<CardInformation>();
+						ev.PackCards.Add(new CardState { Card = card_change, Parent = card_change.transform.parent, StartPosition = card_change.transform.position });
 
 						card_change.GetComponent<CardClosed>().Open();
 						card_change.gameObject.GetComponent<CardBeautyMove>().Move(change, 10);
@@ -232,6 +236,8 @@ public class GameManager : MonoBehaviour {
 						card_change.gameObject.transform.SetParent(table.transform);
 					}
 				}
+
+				GetComponent<History>().Save(ev);
 
 				selectedCards.Clear();
 

@@ -38,7 +38,7 @@ public class History : MonoBehaviour
             cInfo.transform.SetParent(cState.Parent);
         }
 
-        for (var i = 0; i < evt.PackCards.Count; i++)
+        for (var i = evt.PackCards.Count - 1; i >= 0; i--) // the top card last, so it is the top again
         {
             CardState cState = evt.PackCards[i];
             CardInformation cInfo = cState.Card;

@@ -164,19 +164,25 @@ public class GameTests : Play
     public void Undo_puts_the_last_move_back()
     {
         var game = NewGame(0);
-        var cards = Arrange(false, 7, 8, 4);
+        var cards = Arrange(false, 7, 8, 4, 120, 120, 120, 120);
         var places = cards.Select(c => c.transform.position).ToList();
         var pack = Cards("pack");
-        var packTop = pack.Skip(34).ToList();
+        var packPlaces = pack.Select(c => c.transform.position).ToList();
+        var packTop = pack.Skip(30).ToList();
         Tap(cards[0], cards[1]);
         World.Run(2);
+        Tap(cards.Skip(3).ToArray());
+        World.Run(2);
+        game.GetComponent<History>().Restore();
+        World.Run(2);
+        Assert.Equal(new[] { cards[0], cards[1] }, Cards("target").Intersect(cards));
         game.GetComponent<History>().Restore();
         World.Run(2);
         Assert.All(cards, c => Assert.Contains(c, Cards("table")));
         Assert.Equal(places, cards.Select(c => c.transform.position));
-        Assert.Equal(36, Cards("pack").Count);
         Assert.All(packTop, c => Assert.True(c.IsPack && c.GetComponent<SpriteRenderer>().sprite.name == "card back"));
-        Assert.Equal(pack.Select(c => c.transform.position).OrderBy(p => p.z), Cards("pack").Select(c => c.transform.position).OrderBy(p => p.z));
+        Assert.Equal(pack, Cards("pack"));
+        Assert.Equal(packPlaces, pack.Select(c => c.transform.position));
         Assert.Empty(game.GetComponent<History>().story);
     }
 
