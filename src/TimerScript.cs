@@ -58,6 +58,8 @@ public class TimerScript : MonoBehaviour {
 	{
 		IsStart = true;
 		startTime = Time.time;
+		pauseTime = 0;
+		startPauseTime = Time.time; // a pause still open counts from here
 		currentTime = Time.time;
 	}
 	

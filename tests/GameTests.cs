@@ -189,9 +189,17 @@ public class GameTests : Play
     [Fact]
     public void Timer_shows_minutes_and_seconds_from_the_end_of_the_deal()
     {
-        NewGame(1);
-        World.Run(62);
-        Assert.Matches("^01:0[45]$", Find<TextMesh>("Timer").text);
+        Launch();
+        MainMenuGameManager.instance.PlayGame(1);
+        World.Run(0.1f);
+        for (int i = 0; i < 2; i++) // open and closed during the deal, then open while it ends: neither counts
+        {
+            GameManager.instance.OpenSettings();
+            World.Run(1);
+            Find<CloseSettingsButton>("SettingsDialog(Clone)").CloseButtonClick();
+        }
+        World.Run(63.4f);
+        Assert.Equal("01:03", Find<TextMesh>("Timer").text);
     }
 
     [Theory]
