@@ -11,16 +11,16 @@ public class PreloadGameManager : MonoBehaviour {
             PlayerPrefs.SetInt("BonusEveryDateState", 1);
         }
         if(!PlayerPrefs.HasKey("MusicVolume")){
-            PlayerPrefs.GetFloat("MusicVolume", 1);
+            PlayerPrefs.SetFloat("MusicVolume", 1);
         }
         if(!PlayerPrefs.HasKey("Music")){
-            PlayerPrefs.GetFloat("Music", 1);
+            PlayerPrefs.SetFloat("Music", 1);
         }
         if(!PlayerPrefs.HasKey("SoundVolume")){
-            PlayerPrefs.GetFloat("SoundVolume", 1);
+            PlayerPrefs.SetFloat("SoundVolume", 1);
         }
         if(!PlayerPrefs.HasKey("Sound")){
-            PlayerPrefs.GetFloat("Sound", 1);
+            PlayerPrefs.SetFloat("Sound", 1);
         }
         Facebook.Unity.FB.Init();
         if(Application.systemLanguage == SystemLanguage.Ukrainian){

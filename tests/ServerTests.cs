@@ -18,7 +18,7 @@ public class ServerTests : Play
         Launch(2.9f);
         Assert.Equal("preload", SceneManager.GetActiveScene().name);
         Assert.True(StartConnectionScript.instance.IsConnected());
-        Assert.Equal(1, PlayerPrefs.GetFloat("Music", 1));
+        Assert.All(new[] { "MusicVolume", "Music", "SoundVolume", "Sound" }, key => Assert.Equal(1, PlayerPrefs.GetFloat(key, 0)));
         World.Run(0.2f);
         Assert.Equal("menu", SceneManager.GetActiveScene().name);
         Assert.Equal(10 + 10, PlayerPrefs.GetInt("HCNT"));
