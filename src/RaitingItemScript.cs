@@ -40,9 +40,10 @@ public class RaitingItemScript : MonoBehaviour {
 	{
 		WWW www = new WWW(avatarLink);
 		yield return www;	
-		if (string.IsNullOrEmpty(www.error) && www.texture != null && www.texture.width > 150) 
+		Texture2D texture = string.IsNullOrEmpty(www.error) ? www.texture : null; // each read of www.texture makes a new texture
+		if (texture != null && texture.width > 150) 
 		{ 
-			Avatar.sprite = Sprite.Create (www.texture, new Rect (0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+			Avatar.sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 		}
 	}
 }
