@@ -243,6 +243,8 @@ public class CardGenerator : MonoBehaviour {
 						newCard.GetComponent<CardBeautyMove> ().Move (pos, 10);
 						newCard.transform.SetParent (pack.transform);
 						newCard.transform.localScale = new Vector3 (1, 1, 1);
+					} else {
+						newCard.transform.position = pos;
 					}
 
 					cards.Remove (cards [index]);
