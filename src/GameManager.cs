@@ -98,7 +98,7 @@ public class GameManager : MonoBehaviour {
         }
 
         //если карта выбрана, то флаг IsSelected == true, добавляем карту в список выбранных карт
-        if ((card.IsSelected))
+        if (card.IsSelected)
         {
             card.IsSelected = false;
             card.GetComponent<SpriteRenderer>().color = Color.white;
@@ -185,25 +185,25 @@ public class GameManager : MonoBehaviour {
 		else if (cardcount == 4)
 		{
 			//проверка на равнозначность данных карт
-			int num = 0;
-			bool flag = true;
+			int first_range = 0;
+			bool all_equal = true;
 			for (int i = 0; i < cardcount; i++)
 			{
 				if (i == 0)
 				{
-					num = selectedCards[i].range;
+					first_range = selectedCards[i].range;
 					continue;
 				}
 
-				if (num != selectedCards[i].range)
+				if (first_range != selectedCards[i].range)
 				{
-					flag = false;
+					all_equal = false;
 					break;
 				}
 			}
 
 			// если карты одинаковые
-			if (flag)
+			if (all_equal)
 			{
 				GameEvent ev = new GameEvent { TableCards = new List<CardState>(), PackCards = new List<CardState>() };
 				for (int i = 0; i < cardcount; i++)
@@ -224,8 +224,7 @@ public class GameManager : MonoBehaviour {
 
 					if (pack.transform.childCount > 0)
 					{
-						Vector3 change;
-						change = selectedCards[i].transform.position;
+						Vector3 change = selectedCards[i].transform.position;
 						CardInformation card_change = pack.transform.GetChild(pack.transform.childCount - 1).GetComponent<CardInformation>();
 						ev.PackCards.Add(new CardState { Card = card_change, Parent = card_change.transform.parent, StartPosition = card_change.transform.position });
 
@@ -351,7 +350,7 @@ public class GameManager : MonoBehaviour {
         if(cards.Where(w=>w.range == 100).Count() ==4)
         {
             (cards.Where(w=>w.range==100).ToList()).ForEach(f => f.HintAnimation());
-			if (!!HintSctipt.instance)
+			if (HintSctipt.instance)
                 HintSctipt.instance.HintPressed();
 
             UncheckSelected();
@@ -360,7 +359,7 @@ public class GameManager : MonoBehaviour {
         else if (cards.Where(w => w.range == 110).Count() ==4)
         {
             (cards.Where(w=>w.range==110).ToList()).ForEach(f => f.HintAnimation());
-			if ((bool)HintSctipt.instance)
+			if (HintSctipt.instance)
                 HintSctipt.instance.HintPressed();
             UncheckSelected();
             return;
@@ -368,7 +367,7 @@ public class GameManager : MonoBehaviour {
         else if(cards.Where(w => w.range == 120).Count() ==4)
         {
             (cards.Where(w=>w.range==120).ToList()).ForEach(f => f.HintAnimation());
-			if (!!HintSctipt.instance)
+			if (HintSctipt.instance)
                 HintSctipt.instance.HintPressed();
             UncheckSelected();
             return; 
@@ -376,7 +375,7 @@ public class GameManager : MonoBehaviour {
         else if(cards.Where(w => w.range == 130).Count() == 4)
         {
             (cards.Where(w=>w.range==130).ToList()).ForEach(f => f.HintAnimation());
-			if (!!HintSctipt.instance)
+			if (HintSctipt.instance)
                 HintSctipt.instance.HintPressed();
             UncheckSelected();
             return;
@@ -400,11 +399,11 @@ public class GameManager : MonoBehaviour {
                 //первым условием проверяем возможно ли сложить 2е карты, чтоб в сумме получилось 15
                 if (ifsum + cards[j].range == 15)
                 {
-					if ((bool)HintSctipt.instance)
+					if (HintSctipt.instance)
                         HintSctipt.instance.HintPressed();
                     UncheckSelected();
                     cards_list.Add(cards[j]);
-                    cards_list.ToList().ForEach(f => f.HintAnimation());
+                    cards_list.ForEach(f => f.HintAnimation());
                     cards_list.Clear();
                     return;
                 }
@@ -416,12 +415,12 @@ public class GameManager : MonoBehaviour {
                     {
                         if (ifsum + cards[j].range + cards[u].range == 15)
                         {
-							if ((bool)HintSctipt.instance)
+							if (HintSctipt.instance)
 								HintSctipt.instance.HintPressed();
                             UncheckSelected();
                             cards_list.Add(cards[j]);
                             cards_list.Add( cards[u]);
-                            cards_list.ToList().ForEach(f => f.HintAnimation());
+                            cards_list.ForEach(f => f.HintAnimation());
                             cards_list.Clear();
                             return;
                         }
@@ -432,13 +431,13 @@ public class GameManager : MonoBehaviour {
                             {
                                 if ( ifsum + cards[j].range + cards[u].range + cards[t].range == 15)
                                 {
-									if ((bool)HintSctipt.instance)
+									if (HintSctipt.instance)
 										HintSctipt.instance.HintPressed();
                                     UncheckSelected();
                                     cards_list.Add(cards[j]);
                                     cards_list.Add(cards[u]);
                                     cards_list.Add( cards[t]);
-                                    cards_list.ToList().ForEach(f => f.HintAnimation());
+                                    cards_list.ForEach(f => f.HintAnimation());
                                     cards_list.Clear();
                                     return;
                                 }else if (ifsum + cards[j].range + cards[u].range + cards[t].range < 15)
@@ -448,14 +447,14 @@ public class GameManager : MonoBehaviour {
                                     {
                                         if (ifsum + cards[j].range + cards[u].range + cards[t].range + cards[k].range == 15)
                                         {
-											if ((bool)HintSctipt.instance)
+											if (HintSctipt.instance)
 												HintSctipt.instance.HintPressed();
                                             UncheckSelected();
                                             cards_list.Add(cards[j]);
                                             cards_list.Add(cards[u]);
                                             cards_list.Add(cards[t]);
                                             cards_list.Add(cards[k]);
-											cards_list.ToList().ForEach(f => f.HintAnimation());
+											cards_list.ForEach(f => f.HintAnimation());
                                             cards_list.Clear();
                                             return;
                                         }
@@ -489,7 +488,7 @@ public class GameManager : MonoBehaviour {
 
     public void UncheckSelected()
     {
-        selectedCards.ToList().ForEach(f => f.GetComponent<CardSelect>().UnCheck());
+        selectedCards.ForEach(f => f.GetComponent<CardSelect>().UnCheck());
         selectedCards.Clear();
     }
 }
