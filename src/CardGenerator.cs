@@ -105,12 +105,10 @@ public class CardGenerator : MonoBehaviour {
 
 
 		// first card position
-		GameManager gm = GameManager.instance;
 		// Width and height include a 3 percent gap and the card's world scale, and are also stored
 		// on GameManager.
-		card_width = gm.CardWidth = firstCard.GetComponent<RectTransform> ().sizeDelta.x * 1.03f * firstCard.transform.lossyScale.x;
-		GameManager gq = GameManager.instance;
-		card_height = gq.CardHeight = firstCard.GetComponent<RectTransform> ().sizeDelta.y * 1.03f * firstCard.transform.lossyScale.y;
+		card_width = GameManager.instance.CardWidth = firstCard.GetComponent<RectTransform> ().sizeDelta.x * 1.03f * firstCard.transform.lossyScale.x;
+		card_height = GameManager.instance.CardHeight = firstCard.GetComponent<RectTransform> ().sizeDelta.y * 1.03f * firstCard.transform.lossyScale.y;
 
 		// Columns start 1.5 card widths left of x zero, so the four columns sit at -1.5, -0.5, 0.5
 		// and 1.5 widths, with z at -0.1.
@@ -174,10 +172,8 @@ public class CardGenerator : MonoBehaviour {
 
 				// Fallback measurement that runs only if the first card measured a width of zero.
 				if (card_width == 0) {
-					GameManager hg = GameManager.instance;
-					card_width = hg.CardWidth = newCard.GetComponent<RectTransform> ().sizeDelta.x * 1.03f * newCard.transform.lossyScale.x;
-					GameManager hk = GameManager.instance;
-					card_height = hk.CardHeight = newCard.GetComponent<RectTransform> ().sizeDelta.y * newCard.transform.lossyScale.y;
+					card_width = GameManager.instance.CardWidth = newCard.GetComponent<RectTransform> ().sizeDelta.x * 1.03f * newCard.transform.lossyScale.x;
+					card_height = GameManager.instance.CardHeight = newCard.GetComponent<RectTransform> ().sizeDelta.y * newCard.transform.lossyScale.y;
 				}
 
 				if (IsAnimated) {
