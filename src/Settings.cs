@@ -10,8 +10,8 @@ public class Settings : MonoBehaviour
 	public static bool IsCardSound;
 	public static bool IsMusic;
 
-	public static float CardSoundVolume = (float)1.0;
-	public static float MusicVolume = (float)1.0;
+	public static float CardSoundVolume = 1.0f;
+	public static float MusicVolume = 1.0f;
 
 	#endregion Setting sound and musick
 
@@ -173,7 +173,7 @@ public class Settings : MonoBehaviour
 	public static void SetScoreLevel(int score)
 	{	
 		PlayerPrefs.SetInt("ULPB", score*4 + 12);
-		int level = (int)Mathf.Log((int)(score/1000),2) + 1;
+		int level = (int)Mathf.Log(score/1000,2) + 1;
 		if(score < 1000)
 			level = 0;
 		PlayerPrefs.SetInt("UCL", level);
@@ -185,7 +185,7 @@ public class Settings : MonoBehaviour
 		int curScore = 0;
 		if(PlayerPrefs.HasKey("ULPB"))
 			curScore = (PlayerPrefs.GetInt("ULPB") - 12)/4;	
-		curScore += (int)(score/10);
+		curScore += score/10;
 		PlayerPrefs.SetInt("ULPB", curScore*4+12);
 	}
 
