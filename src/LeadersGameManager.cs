@@ -54,27 +54,25 @@ public class LeadersGameManager : MonoBehaviour
 
     List<RaitingClass> DeserializeRaitingList(string jsonInput)
     {
-        List<RaitingClass> list;
-        list = new List<RaitingClass>();
+        List<RaitingClass> list = new List<RaitingClass>();
         var dict = Json.Deserialize(jsonInput) as Dictionary<string, object>;
         for (int i = 0; i < dict.Count; i++)
         {
-            if (i >= dict.Count) { break; }
-            var dict2 = dict[i.ToString()] as Dictionary<string, object>;
+            var entry = dict[i.ToString()] as Dictionary<string, object>;
             RaitingClass rc = new RaitingClass();
             rc.Number = i + 1;
             object resLogin;
-            if (dict2.TryGetValue("login", out resLogin))
+            if (entry.TryGetValue("login", out resLogin))
             {
                 rc.Login = resLogin.ToString();
             }
             object resRaiting;
-            if (dict2.TryGetValue("raiting", out resRaiting))
+            if (entry.TryGetValue("raiting", out resRaiting))
             {
                 rc.Score = resRaiting.ToString();
             }
             object resFBCode;
-            if (dict2.TryGetValue("fb_code", out resFBCode))
+            if (entry.TryGetValue("fb_code", out resFBCode))
             {
                 rc.FBCode = resFBCode.ToString();
             }
