@@ -20,36 +20,36 @@ public class TalrerenAnalyticManager : MonoBehaviour {
 	
 	public static string GetDeviceModel () {
 		
-		string Id = "22222222222";
+		string Model = "22222222222";
 		
 		//If platform is Android
 		if (Application.platform== RuntimePlatform.Android)
 		{
 			using (AndroidJavaClass pm = new AndroidJavaClass("com.talreren.androidplugins.MainActivity"))
 			{
-				Id = pm.CallStatic<string>("getDeviceModel"); 
+				Model = pm.CallStatic<string>("getDeviceModel"); 
 			}
 			
 		}
 		
-		return Id;
+		return Model;
 	}
 	
 	public static string GetIpAddress ( bool useIPv4 = true ) {
 		
-		string Id = "127.0.0.1";
+		string IpAddress = "127.0.0.1";
 		
 		//If platform is Android
 		if (Application.platform== RuntimePlatform.Android)
 		{
 			using (AndroidJavaClass pm = new AndroidJavaClass("com.talreren.androidplugins.MainActivity"))
 			{
-				Id = pm.CallStatic<string>("getIPAddress",useIPv4); 
+				IpAddress = pm.CallStatic<string>("getIPAddress",useIPv4); 
 			}
 			
 		}
 		
-		return Id;
+		return IpAddress;
 	}
 	
 	public static void getUserLocationInfo () {
@@ -66,17 +66,17 @@ public class TalrerenAnalyticManager : MonoBehaviour {
 	
 	public static string GetLauncher () {
 		
-		string Id = "NO DATA";
+		string Launcher = "NO DATA";
 		
 		//If platform is Android
 		if (Application.platform== RuntimePlatform.Android)
 		{
 			using (AndroidJavaClass pm = new AndroidJavaClass("com.talreren.androidplugins.MainActivity"))
 			{
-				Id = pm.CallStatic<string>("getLauncherData"); 
+				Launcher = pm.CallStatic<string>("getLauncherData"); 
 			}
 		}
 		
-		return Id;
+		return Launcher;
 	}
 }
