@@ -1,4 +1,4 @@
-// Jobs 7 to 13, 19, 21 and 24: the deal, taking cards, hints, undo, the timer, winning and losing,
+// The deal, taking cards, hints, undo, the timer, winning and losing,
 // the settings dialog, leaving and resuming a game, and the sounds.
 using System.Linq;
 using System.Text.RegularExpressions;

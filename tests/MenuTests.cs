@@ -1,4 +1,5 @@
-// Jobs 14 to 18, 20, 22, 23 and 25, and the rules of best times, score and language.
+// Leaders, best-time labels, localisation, reminders, ads, dialogs, the Android bridge,
+// statistics and scene helpers, and the rules of best times, score and language.
 using System;
 using System.Globalization;
 using System.Linq;

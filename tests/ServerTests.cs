@@ -1,4 +1,4 @@
-// Jobs 1 to 6: start-up, reconnect, server sync, main menu and both registrations.
+// Start-up, reconnect, server sync, main menu and both registrations.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
